@@ -605,7 +605,7 @@ namespace JoinCount
 
                                     XGraphics pageGraphics = XGraphics.FromPdfPage(pdfPage);
 
-                                    XFont _xFont = new XFont("Verdana", 10, XFontStyle.Regular);
+                                    XFont _xFont = new XFont("Verdana", 10, XFontStyleEx.Regular);
 
                                     XRect textRect;
 
@@ -705,7 +705,7 @@ namespace JoinCount
                                 {
                                     PdfStamper stamper = new PdfStamper(reader, memStream);
                                     AcroFields af = stamper.AcroFields;
-                                    ArrayList signatureNames = af.GetSignatureNames();
+                                    IList<string> signatureNames = af.GetSignatureNames();
                                     for (int i = 0, i_len = signatureNames.Count; i < i_len; ++i)
                                         _ = af.RemoveField((string)signatureNames[i]);
 
@@ -1263,7 +1263,7 @@ namespace JoinCount
                         {
                             PdfStamper pStamper = new PdfStamper(reader, msFile);
                             AcroFields af = pStamper.AcroFields;
-                            ArrayList signatureNames = af.GetSignatureNames();
+                            IList<string> signatureNames = af.GetSignatureNames();
                             int total_signatures = signatureNames.Count;
 
                             pStamper.SetFullCompression();

@@ -46,7 +46,7 @@ namespace JoinCount
 		{
 			using (var br = Try.BR(SettingsFile, out int fileLen))
 			{
-				if (fileLen == 0)
+				if (Try.FileHasData(fileLen))
 				{
 					// The settings are two bytes of flags, and bit order must match WriteSettings.
 					var o = new BitArray(br.ReadBytes(2));

@@ -1,7 +1,7 @@
 using IDS;
-using IDS.Interface;
-using IDS.Interface.Forms;
-using IDS.IO;
+using static IDS.Interface;
+using static IDS.Interface.Forms;
+using static IDS.IO;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -20,9 +20,9 @@ namespace JoinCount {
 		public string Name=>Dir.Replace(Str.AddDS(Program.RootDir), Str.Empty);
 		public List<Mark> Marks=new List<Mark>();
 		public MarkSet() {}
-		public MarkSet(string dir, bool setName=true) {
+		public MarkSet(string dir, bool IsSubDir=true) {
 			Dir=dir;
-			GotName=setName;
+			GotName=IsSubDir;
 		}
 		public void Add(string path, int pageCount) =>Marks.Add(new Mark(Paths.GetNameWithoutExt(path), pageCount));
 		/// <summary>
