@@ -59,7 +59,7 @@ namespace IDS
 				Form owner = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
 				if (owner != null && owner.InvokeRequired)
 					return (DialogResult)owner.Invoke((Func<DialogResult>)(() => Show(text, buttons, icon)));
-				return MessageBox.Show(owner, Translate.Trans.Get(text), Sett.Product, buttons, icon);
+				return MessageBox.Show(owner, text, Sett.Product, buttons, icon);
 			}
 
 			public static bool Say(string text, bool fadeInOut = true)
