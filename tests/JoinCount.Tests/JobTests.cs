@@ -20,7 +20,6 @@ namespace JoinCount.Tests
 	public class JobTests : IDisposable
 	{
 		readonly string root = Path.Combine(Path.GetTempPath(), "JoinCountTests", Guid.NewGuid().ToString("N"));
-		readonly List<string> reports = new List<string>();
 
 		public JobTests()
 		{
@@ -62,7 +61,7 @@ namespace JoinCount.Tests
 			Program.Work = type;
 			using var form = new FormMain();
 			var work = typeof(FormMain).GetMethod("Work", BindingFlags.NonPublic | BindingFlags.Instance);
-			var progress = new Progress<string>(s => { lock (reports) reports.Add(s); });
+			var progress = new Progress<string>();
 			Assert.True(Task.Run(() => (Task)work.Invoke(form, new object[] { dirs, pdfs, progress }))
 				.Wait(TimeSpan.FromSeconds(60)), "the job did not end");
 			return Field<Label>(form, "labDrop").Text;
