@@ -465,14 +465,15 @@ namespace JoinCount
 
                                 string newDir = IO.Paths.GetDir(pdf);
 
-                                // When the folder changes, the current set is stored and a new
-                                // named set begins for the new folder. The comparison ignores
-                                // case.
+                                // When the folder changes, the current set is stored when it holds
+                                // files, and a new named set begins for the new folder. The
+                                // comparison ignores case.
                                 if (Str.NotEqual(dir, newDir, IgnoreCase: true))
                                 {
                                     dir = newDir;
 
-                                    Sets.Add(mark);
+                                    if (mark.Marks.Count > 0)
+                                        Sets.Add(mark);
                                     mark = new MarkSet(dir, IsSubDir: true);
                                 }
 
@@ -497,7 +498,9 @@ namespace JoinCount
 
                     // With fewer than two usable PDFs nothing is joined and no file is written.
                     // FoundPDFs still records 0 or 1, so ReportResult can choose its message.
-                    if ((Program.FoundPDFs = num) < 2)
+                    // Without a license only the first set after the summary is joined, so only
+                    // its files count.
+                    if ((Program.FoundPDFs = Sett.Licensed || Sets.Count < 2 ? num : Sets[1].Marks.Count) < 2)
                         return;
 
                     pr.Report(Translate.Trans.Get("Joining PDF files..."));
@@ -564,12 +567,22 @@ namespace JoinCount
                             if (mark.PageCount > 0)
                             {
                                 string pdf = set.GetPath(mark);
+                                int added = addedPages;
 
                                 // A failed file the user chose to skip still returns true from
-                                // AddPages. Only a refusal or cancellation stops the join.
+                                // AddPages, and its mark keeps only the pages that were added, for
+                                // the bookmarks. Only a refusal or cancellation stops the join,
+                                // and then nothing is written or reported as joined.
                                 if (AddPages(pdf, mark.PageCount) && !Program.Cancelled)
+                                {
+                                    mark.PageCount = addedPages - added;
                                     continue;
-                                else return;
+                                }
+                                else
+                                {
+                                    Program.FoundPDFs = 0;
+                                    return;
+                                }
                             }
                         }
 
@@ -580,8 +593,9 @@ namespace JoinCount
                     #endregion
                     #region File Writing
 
-                    // total includes the summary pages, so it is the page count of the joined
-                    // document.
+                    // total and addedPages include the summary pages. addedPages is the page count
+                    // of the joined document, which is below total when a file was skipped during
+                    // joining.
                     if (total > 0)
                     {
                         if (Sett.Licensed && Program.NumberPages)
@@ -597,9 +611,9 @@ namespace JoinCount
                                 pdfDoc.Options.FlateEncodeMode = PdfSharp.Pdf.PdfFlateEncodeMode.BestCompression;
 
                                 // Summary pages are left unnumbered, but the label counts them.
-                                // With a 1-page summary and total 11, the first numbered page
-                                // reads "2/11" and the last reads "11/11".
-                                for (int i = summaryPagesCount; i < total; ++i)
+                                // With a 1-page summary and 11 pages in all, the first numbered
+                                // page reads "2/11" and the last reads "11/11".
+                                for (int i = summaryPagesCount; i < addedPages; ++i)
                                 {
                                     PdfSharp.Pdf.PdfPage pdfPage = pdfDoc.Pages[i];
 
@@ -621,7 +635,7 @@ namespace JoinCount
 
                                     XStringFormat _xStringFormat = XStringFormats.BottomLeft;
 
-                                    pageGraphics.DrawString(string.Concat(i + 1, '/', total),
+                                    pageGraphics.DrawString(string.Concat(i + 1, '/', addedPages),
                                                             _xFont, XBrushes.Black, textRect,
                                                             _xStringFormat);
                                 }
@@ -630,7 +644,10 @@ namespace JoinCount
                                 // SummaryCount_Pdf_Byte_Array, after PDFsharp has saved the
                                 // numbered document.
                                 if (!IO.Try.WriteData(SummaryCount_Pdf_Byte_Array(pdfDoc), path))
+                                {
+                                    Program.FoundPDFs = 0;
                                     return;
+                                }
                             }
                         }
                         else
@@ -640,7 +657,10 @@ namespace JoinCount
                             AddBookmarks(pdfCopy);
                             document.Close();
                             if (!IO.Try.WriteData(pdfStream.ToArray(), path))
+                            {
+                                Program.FoundPDFs = 0;
                                 return;
+                            }
                         }
                     }
                     // OutputPath is left empty when the job stopped early, so the open buttons
@@ -659,7 +679,7 @@ namespace JoinCount
                             if (new FileInfo(pdf).Length < 300L)
                                 return 0;
 
-                            PdfReader reader = new PdfReader(pdf);
+                            using PdfReader reader = new PdfReader(pdf);
                             int pageCount = reader.NumberOfPages;
 
                             // The XFA check runs only on single-page files. After one "skip"
@@ -1033,7 +1053,7 @@ namespace JoinCount
                         if (new FileInfo(pdf).Length < 300L)
                             return 0;
 
-                        PdfReader reader = new PdfReader(pdf);
+                        using PdfReader reader = new PdfReader(pdf);
 
                         int pageCount = reader.NumberOfPages;
 
@@ -1191,9 +1211,12 @@ namespace JoinCount
 
                                     for (int i_g = 0; i_g < gCount; ++i_g)
                                     {
-                                        // The match is a name prefix, so the lists of any file
-                                        // whose name begins with a group name are deleted too.
-                                        if (fileName.StartsWith(gList[i_g].Name, Str.Case))
+                                        // A group's lists are "<name>.xlsx" and the text lists
+                                        // "<name>_ N pages.txt" and "<name>_ N PDF files.txt", so
+                                        // the lists of a folder whose name only begins with the
+                                        // group name stay.
+                                        if (fileName.Equals(gList[i_g].Name + ".xlsx", Str.Case) ||
+                                            fileName.StartsWith(gList[i_g].Name + "_ ", Str.Case))
                                         {
                                             if (IO.Try.DeleteFile(filePath, Program.Cancelled))
                                                 break;
@@ -1257,7 +1280,7 @@ namespace JoinCount
 
                     try
                     {
-                        PdfReader reader = new PdfReader(pdf);
+                        using PdfReader reader = new PdfReader(pdf);
 
                         using (MemoryStream msFile = new MemoryStream())
                         {
