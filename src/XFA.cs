@@ -84,7 +84,7 @@ namespace JoinCount {
 			labPages.Text="Manual page count required for "+Str.NL+Paths.GetNameWithoutExt(Program.XfaPDF);
 			tboxPages.Text="0";
 		}
-		private void FormOpi_Shown(object sender, EventArgs e) {
+		private void FormXFA_Shown(object sender, EventArgs e) {
 			UI.SetMoveForm(this, labPages, labTop, labBottom, tablePages, tableBottom);
 			tboxPages.Focus();
 			timerEnable.Enabled=true;
@@ -244,7 +244,7 @@ namespace JoinCount {
 			ShowInTaskbar=false;
 			StartPosition=FormStartPosition.Manual;
 			Text="OpiGen";
-			Shown+=FormOpi_Shown;
+			Shown+=FormXFA_Shown;
 			KeyPress+=FormXFA_KeyPress;
 			tableBottom.ResumeLayout(false);
 			tableBottom.PerformLayout();
