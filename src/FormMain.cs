@@ -36,7 +36,7 @@ namespace JoinCount
 
             string drop = Translate.Trans.Get("DROP PDFs and/or FOLDERS");
 
-            void bt_work_w()
+            void SetJoinMode()
             {
                 Program.Work = WorkType.Join;
 
@@ -59,7 +59,7 @@ namespace JoinCount
                 labDrop.Text = drop;
             }
 
-            void bt_count_w()
+            void SetCountMode()
             {
                 Program.Work = WorkType.Count;
 
@@ -77,7 +77,7 @@ namespace JoinCount
                 labDrop.Text = drop;
             }
 
-            void bt_sign_w()
+            void SetUnSignMode()
             {
                 Program.Work = WorkType.UnSign;
 
@@ -116,7 +116,7 @@ namespace JoinCount
                                 new List<string>(),
                                 new Progress<string>(ReportProgress));
                     },
-                    bt_work_w, bt_count_w, bt_sign_w,
+                    SetJoinMode, SetCountMode, SetUnSignMode,
 
                     () => _ = Interface.CBtn.Set(btnMarks, _check: Program.AddMarks = !Program.AddMarks),
 
@@ -127,7 +127,7 @@ namespace JoinCount
                     () => MenuExtra.ShowOnBottomLeft(btnExtra)
                 });
 
-            void btnShowAbout_w()
+            void ShowAbout()
                 => Interface.UI.ShowAbout(false);
 
             btnUnsign.Visible = btnMarks.Visible =
@@ -137,15 +137,15 @@ namespace JoinCount
             switch (Program.Work)
             {
                 case WorkType.Join:
-                    bt_work_w();
+                    SetJoinMode();
                     break;
                 case WorkType.Count:
-                    bt_count_w();
+                    SetCountMode();
                     break;
                 default:
                     if (Sett.Licensed)
-                        bt_sign_w();
-                    else bt_work_w();
+                        SetUnSignMode();
+                    else SetJoinMode();
                     break;
             }
 
@@ -153,7 +153,7 @@ namespace JoinCount
                 new Button[] { btnAbout, btnOutputFolder, btnOpenFile },
                 new MethodInvoker[]
                 {
-                    btnShowAbout_w,
+                    ShowAbout,
                     () =>
                     {
                         if (Str.NotEmpty(Program.OutputPath) && IO.Paths.Is(Program.OutputPath))
