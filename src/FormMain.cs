@@ -20,9 +20,9 @@ namespace JoinCount
         public FormMain()
         {
             Interface.Forms.Set(this, InitializeComponent, init: true);
-            _ = labDrop.Font = Interface.UI.TryGetFontBold(Sett.Font.SizeInPoints + 5f);
+            labDrop.Font = Interface.UI.TryGetFontBold(Sett.Font.SizeInPoints + 5f);
 
-            _ = btnExtra.Text = Str.ArrowDown.TrimStart();
+            btnExtra.Text = Str.ArrowDown.TrimStart();
 
             ToolStripMenuItem btnRemoveSignatures = Interface.MenuX.NewItem(
                 "Remove digital signatures",
@@ -727,7 +727,7 @@ namespace JoinCount
                                     AcroFields af = stamper.AcroFields;
                                     IList<string> signatureNames = af.GetSignatureNames();
                                     for (int i = 0, i_len = signatureNames.Count; i < i_len; ++i)
-                                        _ = af.RemoveField((string)signatureNames[i]);
+                                        _ = af.RemoveField(signatureNames[i]);
 
                                     stamper.Close();
                                     reader.Close();
@@ -1296,7 +1296,7 @@ namespace JoinCount
                             else
                             {
                                 for (int j = 0; j < total_signatures; ++j)
-                                    _ = af.RemoveField((string)signatureNames[j]);
+                                    _ = af.RemoveField(signatureNames[j]);
 
                                 pStamper.Close();
 
