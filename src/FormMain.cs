@@ -391,7 +391,7 @@ namespace JoinCount
 
                 using (MemoryStream pdfStream = Data.MS())
                 {
-                    string SU, err;
+                    string summaryTitle, err;
 
                     bool skipXFA;
 
@@ -399,7 +399,7 @@ namespace JoinCount
 
                     skipXFA = false;
 
-                    SU = SwapTranslation("Summary");
+                    summaryTitle = SwapTranslation("Summary");
 
                     err = Translate.Trans.Get("Error reading a PDF file. Skip and continue?");
 
@@ -408,7 +408,7 @@ namespace JoinCount
                     // listing includes it.
                     List<MarkSet> Sets = new List<MarkSet>
                     {
-                        new MarkSet { Marks = new List<Mark>() { new Mark(SU, 1) }}
+                        new MarkSet { Marks = new List<Mark>() { new Mark(summaryTitle, 1) }}
                     };
 
                     PdfCopy pdfCopy; Document document;
@@ -452,7 +452,7 @@ namespace JoinCount
                     {
                         string dir = dirs[i];
 
-                        MarkSet mark = new MarkSet(dir, IsSubDir: true);
+                        MarkSet dirSet = new MarkSet(dir, IsSubDir: true);
 
                         // GetFilesSorted takes Sett.Licensed as its last argument. The loop below
                         // starts a new set whenever the folder of a file differs from the previous
@@ -472,9 +472,9 @@ namespace JoinCount
                                 {
                                     dir = newDir;
 
-                                    if (mark.Marks.Count > 0)
-                                        Sets.Add(mark);
-                                    mark = new MarkSet(dir, IsSubDir: true);
+                                    if (dirSet.Marks.Count > 0)
+                                        Sets.Add(dirSet);
+                                    dirSet = new MarkSet(dir, IsSubDir: true);
                                 }
 
                                 int k = PDFPageCount(pdf);
@@ -483,14 +483,14 @@ namespace JoinCount
                                     return;
                                 else if (k > 0)
                                 {
-                                    mark.Add(pdf, k);
+                                    dirSet.Add(pdf, k);
                                     total += k;
                                     ++num;
                                 }
                             }
 
-                            if (mark.Marks.Count > 0)
-                                Sets.Add(mark);
+                            if (dirSet.Marks.Count > 0)
+                                Sets.Add(dirSet);
                         }
                     }
 
@@ -519,37 +519,37 @@ namespace JoinCount
                     // total > 0 keeps an empty job from getting a summary-only document.
                     if (Sett.Licensed && Program.InsertSummary && total > 0)
                     {
-                        PdfReader SSreader =
+                        PdfReader summaryReader =
                             new PdfReader(Summary_Pdf_Byte_Array());
 
                         // The summary is first rendered while its own mark says 1 page. The real
                         // page count is then stored here and added to total.
-                        Mark mSU = Sets[0].Marks[0];
+                        Mark summaryMark = Sets[0].Marks[0];
 
-                        summaryPagesCount = mSU.PageCount = SSreader.NumberOfPages;
+                        summaryPagesCount = summaryMark.PageCount = summaryReader.NumberOfPages;
                         total += summaryPagesCount;
 
                         if (summaryPagesCount == 1)
                         {
-                            pdfCopy.AddPage(pdfCopy.GetImportedPage(SSreader, 1));
+                            pdfCopy.AddPage(pdfCopy.GetImportedPage(summaryReader, 1));
                             ++addedPages;
                         }
-                        SSreader.Close();
+                        summaryReader.Close();
 
                         // With more than one summary page, the summary is rendered again so its
                         // listing uses the corrected page count. For example, a 2-page summary
                         // shifts a 3-page first file from "2-4" to "3-5".
                         if (summaryPagesCount > 1)
                         {
-                            SSreader = new PdfReader(Summary_Pdf_Byte_Array());
+                            summaryReader = new PdfReader(Summary_Pdf_Byte_Array());
 
                             for (int i = 1; i <= summaryPagesCount; ++i)
                             {
-                                pdfCopy.AddPage(pdfCopy.GetImportedPage(SSreader, i));
+                                pdfCopy.AddPage(pdfCopy.GetImportedPage(summaryReader, i));
                                 ++addedPages;
                             }
 
-                            SSreader.Close();
+                            summaryReader.Close();
                         }
                     }
 
@@ -619,7 +619,7 @@ namespace JoinCount
 
                                     XGraphics pageGraphics = XGraphics.FromPdfPage(pdfPage);
 
-                                    XFont _xFont = new XFont("Verdana", 10, XFontStyleEx.Regular);
+                                    XFont numberFont = new XFont("Verdana", 10, XFontStyleEx.Regular);
 
                                     XRect textRect;
 
@@ -633,17 +633,17 @@ namespace JoinCount
                                     else textRect = new XRect(20, 0, pdfPage.Height,
                                                                      pdfPage.Width - 30);
 
-                                    XStringFormat _xStringFormat = XStringFormats.BottomLeft;
+                                    XStringFormat numberFormat = XStringFormats.BottomLeft;
 
                                     pageGraphics.DrawString(string.Concat(i + 1, '/', addedPages),
-                                                            _xFont, XBrushes.Black, textRect,
-                                                            _xStringFormat);
+                                                            numberFont, XBrushes.Black, textRect,
+                                                            numberFormat);
                                 }
 
                                 // Bookmarks are added during the re-copy in
-                                // SummaryCount_Pdf_Byte_Array, after PDFsharp has saved the
+                                // Numbered_Pdf_Byte_Array, after PDFsharp has saved the
                                 // numbered document.
-                                if (!IO.Try.WriteData(SummaryCount_Pdf_Byte_Array(pdfDoc), path))
+                                if (!IO.Try.WriteData(Numbered_Pdf_Byte_Array(pdfDoc), path))
                                 {
                                     Program.FoundPDFs = 0;
                                     return;
@@ -762,7 +762,7 @@ namespace JoinCount
                             // The summary bookmark always points to page 1 when a summary was
                             // requested.
                             if (Program.InsertSummary)
-                                _ = NewMark(1, SU);
+                                _ = NewMark(1, summaryTitle);
 
                             // page holds the count of pages before the current file, so page + 1
                             // is the 1-based first page of that file. For example, with a 2-page
@@ -811,7 +811,7 @@ namespace JoinCount
                             PdfWriter.GetInstance(summary, memStream);
                             summary.Open();
 
-                            summary.Add(Summary_MainTitle(SU));
+                            summary.Add(Summary_MainTitle(summaryTitle));
                             summary.Add(new Paragraph(Str.SP, big));
 
                             string page = SwapTranslation("page");
@@ -882,16 +882,16 @@ namespace JoinCount
                         }
                     }
 
-                    byte[] SummaryCount_Pdf_Byte_Array(PdfSharp.Pdf.PdfDocument SummaryCount)
+                    byte[] Numbered_Pdf_Byte_Array(PdfSharp.Pdf.PdfDocument numbered)
                     {
-                        MemoryStream msSummaryCount = Data.MS();
+                        MemoryStream numberedStream = Data.MS();
                         MemoryStream memStream = Data.MS();
-                        SummaryCount.Save(msSummaryCount);
-                        msSummaryCount.Position = 0;
+                        numbered.Save(numberedStream);
+                        numberedStream.Position = 0;
 
                         // The PDFsharp output is copied once more through iTextSharp so that
                         // bookmarks can be attached with PdfCopy.
-                        PdfReader reader = new PdfReader(msSummaryCount);
+                        PdfReader reader = new PdfReader(numberedStream);
                         Document doc = new Document();
                         PdfCopy copy = new PdfCopy(doc, memStream);
 
