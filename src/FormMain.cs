@@ -955,7 +955,7 @@ namespace JoinCount
 
                 string err = Translate.Trans.Get("Error reading a PDF file. Skip and continue?");
                 List<Group> gList = new List<Group>();
-                int pdfLen, pCount;
+                int i, iLen;
                 string pdf;
 
                 #region RootDir
@@ -969,10 +969,9 @@ namespace JoinCount
                         Name = '_' + IO.Paths.GetName(Program.RootDir)
                     };
 
-                    // pCount and pdfLen are reused as loop counters by the folder loop below.
-                    for (pCount = 0, pdfLen = pdfs.Count; pCount < pdfLen; ++pCount)
+                    for (i = 0, iLen = pdfs.Count; i < iLen; ++i)
                     {
-                        pdf = pdfs[pCount];
+                        pdf = pdfs[i];
 
                         int k = PDFPageCount(pdf);
 
@@ -1004,9 +1003,9 @@ namespace JoinCount
                 string dir;
                 List<string> dirPdfs = null;
                 int dirPdfsLen = 0;
-                for (pCount = 0, pdfLen = dirs.Count; pCount < pdfLen; ++pCount)
+                for (i = 0, iLen = dirs.Count; i < iLen; ++i)
                 {
-                    dir = dirs[pCount];
+                    dir = dirs[i];
 
                     if (IO.Folders.GetFilesSorted(dir, ".pdf", ref dirPdfs, ref dirPdfsLen, Sett.Licensed))
                     {
