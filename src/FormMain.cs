@@ -1112,9 +1112,9 @@ namespace JoinCount
                         // Licensed runs also write two text files per group: names, and page
                         // counts in matching line order.
                         int iLen;
-                        using (StreamWriter SW = Data.SW)
+                        using (StreamWriter namesWriter = Data.SW)
                         {
-                            using (StreamWriter SW2 = Data.SW)
+                            using (StreamWriter pagesWriter = Data.SW)
                             {
                                 iLen = g.PDFs.Count;
 
@@ -1122,15 +1122,15 @@ namespace JoinCount
                                 {
                                     PDF pdf = g.PDFs[i];
 
-                                    SW.WriteLine(pdf.Name);
-                                    SW2.WriteLine(pdf.PageCount);
+                                    namesWriter.WriteLine(pdf.Name);
+                                    pagesWriter.WriteLine(pdf.PageCount);
                                 }
 
-                                _ = IO.Try.WriteSW(SW2, Str.Join(path, Str.DS, g.Name,
+                                _ = IO.Try.WriteSW(pagesWriter, Str.Join(path, Str.DS, g.Name,
                                     "_ ", Str.N(g.TotalPagesCount), " pages.txt"));
                             }
 
-                            _ = IO.Try.WriteSW(SW, Str.Join(path, Str.DS, g.Name, "_ ", Str.N(iLen), " PDF files.txt"));
+                            _ = IO.Try.WriteSW(namesWriter, Str.Join(path, Str.DS, g.Name, "_ ", Str.N(iLen), " PDF files.txt"));
                         }
                     }
 
@@ -1145,7 +1145,7 @@ namespace JoinCount
                 // The combined list is made only when there are two or more groups.
                 if (Sett.Licensed && !Program.Cancelled && gCount > 1)
                 {
-                    Group _ALL = new Group
+                    Group combined = new Group
                     {
                         Name = "_ALL COMBINED"
                     };
@@ -1153,31 +1153,31 @@ namespace JoinCount
                     for (int i = 0, iLen = gCount; i < iLen; ++i)
                     {
                         Group g = gList[i];
-                        _ALL.PDFs.AddRange(g.PDFs);
-                        _ALL.TotalPagesCount += g.TotalPagesCount;
+                        combined.PDFs.AddRange(g.PDFs);
+                        combined.TotalPagesCount += g.TotalPagesCount;
                     }
 
                     PDF pdf;
-                    using (StreamWriter sw1 = Data.SW)
+                    using (StreamWriter namesWriter = Data.SW)
                     {
-                        int count = _ALL.PDFs.Count;
-                        using (StreamWriter sw = Data.SW)
+                        int count = combined.PDFs.Count;
+                        using (StreamWriter pagesWriter = Data.SW)
                         {
                             for (int i = 0; i < count; ++i)
                             {
-                                pdf = _ALL.PDFs[i];
-                                sw1.WriteLine(pdf.Name);
-                                sw.WriteLine(pdf.PageCount);
+                                pdf = combined.PDFs[i];
+                                namesWriter.WriteLine(pdf.Name);
+                                pagesWriter.WriteLine(pdf.PageCount);
                             }
 
-                            _ = IO.Try.WriteSW(sw, Str.Join(path, Str.DS, "_ALL ", Str.N(_ALL.TotalPagesCount), " pages.txt"));
+                            _ = IO.Try.WriteSW(pagesWriter, Str.Join(path, Str.DS, "_ALL ", Str.N(combined.TotalPagesCount), " pages.txt"));
                         }
 
-                        _ = IO.Try.WriteSW(sw1, Str.Join(path, Str.DS, "_ALL ", Str.N(count), " PDF files.txt"));
+                        _ = IO.Try.WriteSW(namesWriter, Str.Join(path, Str.DS, "_ALL ", Str.N(count), " PDF files.txt"));
                     }
 
                     if (!Program.Cancelled)
-                        _ = CreateExcelList(_ALL, path);
+                        _ = CreateExcelList(combined, path);
                 }
 
                 #endregion
