@@ -1407,45 +1407,45 @@ namespace JoinCount
 
             char[] delim = new char[2] { ' ', '_' };
 
-            // counter is the sheet row, where data starts under the two header rows. totalStrings
-            // is the running first page of each file.
-            int counter = 3, totalStrings = 1;
+            // The rows of data start under the two header rows. firstPage is the running first
+            // page of each file.
+            int row = 3, firstPage = 1;
 
-            string p1 = Translate.Trans.Get("page"),
-                p2 = Translate.Trans.Get("pages"),
+            string page = Translate.Trans.Get("page"),
+                pages = Translate.Trans.Get("pages"),
                 sep = " - ";
 
             for (int i = 0, iCount = g.PDFs.Count; i < iCount; ++i)
             {
-                PDF m = g.PDFs[i];
+                PDF pdf = g.PDFs[i];
 
-                string[] nSplit = m.Name.Split(delim, StringSplitOptions.RemoveEmptyEntries);
+                string[] nameParts = pdf.Name.Split(delim, StringSplitOptions.RemoveEmptyEntries);
 
                 // A name whose first token starts with a digit uses that token as the number. For
                 // example, "12 Report" gives "12" and "Report". Other names are numbered by their
                 // position, i + 1.
-                if (nSplit.Length > 1 && char.IsNumber(nSplit[0][0]))
+                if (nameParts.Length > 1 && char.IsNumber(nameParts[0][0]))
                 {
-                    worksheet.Cells[counter, 1].Value = nSplit[0];
-                    worksheet.Cells[counter, 2].Value = m.Name.Remove(0, nSplit[0].Length).Trim();
+                    worksheet.Cells[row, 1].Value = nameParts[0];
+                    worksheet.Cells[row, 2].Value = pdf.Name.Remove(0, nameParts[0].Length).Trim();
                 }
                 else
                 {
-                    worksheet.Cells[counter, 1].Value = i + 1;
-                    worksheet.Cells[counter, 2].Value = m.Name;
+                    worksheet.Cells[row, 1].Value = i + 1;
+                    worksheet.Cells[row, 2].Value = pdf.Name;
                 }
 
                 // Column 3 reads like "3 pages (5 - 7)" for a 3-page file starting at running page
                 // 5, and "1 page (8)" for a single page.
-                if (m.PageCount == 1)
-                    worksheet.Cells[counter, 3].Value
-                        = Str.Join(PS(m.PageCount), "(", Str.N(totalStrings), ")");
-                else worksheet.Cells[counter, 3].Value
-                        = Str.Join(PS(m.PageCount), "(", Str.N(totalStrings),
-                        sep, Str.N(totalStrings + m.PageCount - 1), ")");
+                if (pdf.PageCount == 1)
+                    worksheet.Cells[row, 3].Value
+                        = Str.Join(PagesText(pdf.PageCount), "(", Str.N(firstPage), ")");
+                else worksheet.Cells[row, 3].Value
+                        = Str.Join(PagesText(pdf.PageCount), "(", Str.N(firstPage),
+                        sep, Str.N(firstPage + pdf.PageCount - 1), ")");
 
-                totalStrings += m.PageCount;
-                ++counter;
+                firstPage += pdf.PageCount;
+                ++row;
             }
 
             worksheet.Cells[1, 1, 1, 3].Merge = true;
@@ -1458,7 +1458,7 @@ namespace JoinCount
             Program.OutputPath = success ? totalPath : Str.Empty;
             return success;
 
-            string PS(int n) => n == 1 ? Str.Join(Str.N(n), Str.SP, p1, Str.SP) : Str.Join(Str.N(n), Str.SP, p2, Str.SP);
+            string PagesText(int n) => n == 1 ? Str.Join(Str.N(n), Str.SP, page, Str.SP) : Str.Join(Str.N(n), Str.SP, pages, Str.SP);
         }
     }
 }
