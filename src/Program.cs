@@ -49,14 +49,14 @@ namespace JoinCount
 				if (Try.FileHasData(fileLen))
 				{
 					// The settings are two bytes of flags, and bit order must match WriteSettings.
-					var o = new BitArray(br.ReadBytes(2));
-					Work = o[0] ? WorkType.Count : WorkType.Join;
-					AddMarks =			o[1];
-					InsertSummary =		o[2];
-					NumberPages =		o[3];
-					RemoveSignatures =	o[4];
+					var flags = new BitArray(br.ReadBytes(2));
+					Work = flags[0] ? WorkType.Count : WorkType.Join;
+					AddMarks =			flags[1];
+					InsertSummary =		flags[2];
+					NumberPages =		flags[3];
+					RemoveSignatures =	flags[4];
 					// Bit 5 overrides bit 0, so UnSign wins if both are set.
-					if (o[5])
+					if (flags[5])
 						Work = WorkType.UnSign;
 				}
 				return Try.FileHasData(fileLen);
