@@ -757,7 +757,7 @@ namespace JoinCount
                     {
                         if (Sett.Licensed && Program.AddMarks)
                         {
-                            PdfOutline mark = copy.RootOutline;
+                            PdfOutline parent = copy.RootOutline;
 
                             // The summary bookmark always points to page 1 when a summary was
                             // requested.
@@ -776,8 +776,8 @@ namespace JoinCount
                                 // Named folder sets get a parent bookmark and their files go under
                                 // it. Unnamed sets put file bookmarks at the top level.
                                 if (set.GotName)
-                                    mark = NewMark(page + 1, set.Name);
-                                else mark = copy.RootOutline;
+                                    parent = NewMark(page + 1, set.Name);
+                                else parent = copy.RootOutline;
 
                                 for (int j = 0, jLen = set.Marks.Count; j < jLen; ++j)
                                 {
@@ -791,10 +791,10 @@ namespace JoinCount
                                 }
                             }
 
-                            // NewSubMark uses whichever outline mark holds when it is called,
+                            // NewSubMark uses whichever outline parent holds when it is called,
                             // which is the current folder bookmark.
                             PdfOutline NewSubMark(int pageN, string name)
-                                => new PdfOutline(mark, PdfAction.GotoLocalPage(
+                                => new PdfOutline(parent, PdfAction.GotoLocalPage(
                                     pageN, new PdfDestination(PdfDestination.FIT), copy), name);
                         }
 
