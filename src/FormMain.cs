@@ -4,7 +4,6 @@ using OfficeOpenXml;
 using OfficeOpenXml.Style;
 using PdfSharp.Drawing;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
